@@ -140,7 +140,7 @@ public static class Scenes
 		globals.crashExplosion = Explosion("crashExplosion");
 
 		// The play volume holds the spawn area ahead of the ship; what leaves it is destroyed.
-		Box(Make("playVolume", 0, 40, 70), 120, 100, 200).AddComponent<BoundaryKiller>();
+		Box(Make("playVolume", 0, 40, 0), 120, 100, 340).AddComponent<BoundaryKiller>();
 		Box(Make("terrain", 0, -0.5f, 70), 200, 1, 300).tag = "terrain";
 		Box(Make("terrain", 0, 3.5f, 40), 80, 7, 2).tag = "terrain";
 

@@ -141,7 +141,7 @@ public static class Scenes
 
 		// The play volume holds the spawn area ahead of the ship; what leaves it is destroyed.
 		Box(Make("playVolume", 0, 40, 0), 120, 100, 340).AddComponent<BoundaryKiller>();
-		Box(Make("terrain", 0, -0.5f, 70), 200, 1, 300).tag = "terrain";
+		Box(Make("terrain", 0, -0.5f, 0), 200, 1, 400).tag = "terrain";
 		Box(Make("terrain", 0, 3.5f, 40), 80, 7, 2).tag = "terrain";
 
 		GameObject explosion = Explosion("explosion");

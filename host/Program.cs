@@ -71,13 +71,8 @@ public static class Game
 		case "look":
 			foreach(GameObject go in Engine.objects)
 			{
-				string off = "";
-				foreach(Component c in go.GetComponentsInChildren(typeof(Behaviour)))
-				{
-					if(c.gameObject == go && !((Behaviour)c).enabled)
-						off += " (" + c.GetType().Name + " off)";
-				}
-				Engine.log.WriteLine("{0} {1}{2}", go.name, go.transform.position, off);
+				Halo halo = go.GetComponent(typeof(Halo)) as Halo;
+				Engine.log.WriteLine("{0} {1}{2}", go.name, go.transform.position, halo != null && !halo.enabled ? " (dimmed)" : "");
 			}
 			break;
 		default:

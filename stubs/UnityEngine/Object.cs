@@ -235,6 +235,7 @@ namespace UnityEngine
 			rotation = rot * Quaternion.AngleAxis(angle, axis);
 		}
 
+		// The scripts translate in world space only.
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position = position + translation;

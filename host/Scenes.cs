@@ -90,6 +90,7 @@ public static class Scenes
 		screen.cameraMover = screen.levelCamera.gameObject.AddComponent<CameraPulse>();
 		screen.cameraMover.xMagnitude = screen.cameraMover.yMagnitude = screen.cameraMover.zMagnitude = 0.2f;
 		screen.cameraMin = 8;
+		screen.lastPosition = new Vector2(-1, 0);
 		Box(Make("menuBlock", 0, 0, -2), 6, 1, 2).AddComponent<MainMenuButtonBlock>();
 	}
 

@@ -216,5 +216,6 @@ public class BadguyScript : MonoBehaviour
 	protected void BlowUp()
 	{
 		Instantiate(_globals.crashExplosion,rigidbody.position,new Quaternion());
+		Destroy(this.gameObject);
 	}
 }

@@ -59,6 +59,7 @@ public class GlobalsScripts : MonoBehaviour
 	
 	float victoryTime = 0;
 	private bool victoryMessage = false;
+	private bool missionLost = false;
 	
 	public bool playerDead = false;
 	public int maxLevel;
@@ -174,8 +175,9 @@ public class GlobalsScripts : MonoBehaviour
 	
 	private void CheckGameState()
 	{
-		// An objectiveKills of zero means the mission has no kill goal.
-		if(objectiveKills != 0 && currentKills >= objectiveKills)
+		// An objectiveKills of zero means the mission has no kill goal. A mission once lost is not
+		// completed in its last 5 seconds.
+		if(objectiveKills != 0 && currentKills >= objectiveKills && !missionLost)
 		{
 			CompleteMission();
 		}
@@ -195,8 +197,8 @@ public class GlobalsScripts : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// KillShips counts every kill and KillBombers counts only type 2. Score grows by 100 × type on
-	/// every kill, so a type-2 kill adds 200.
+	/// KillShips counts every kill and KillBombers counts only type 2. Score grows by 100 × (type + 1)
+	/// on every kill, so a scout adds 100 and a type-2 kill adds 300.
 	/// </summary>
 	public void ScoreAKill(int badGuyType)
 	{
@@ -214,7 +216,7 @@ public class GlobalsScripts : MonoBehaviour
 			break;
 		}
 	
-		score += 100 * badGuyType;
+		score += 100 * (badGuyType + 1);
 	}
 	
 	private void CompleteMission()
@@ -240,6 +242,7 @@ public class GlobalsScripts : MonoBehaviour
 		if(!victoryMessage)
 		{
 			victoryMessage = true;
+			missionLost = true;
 			victoryTime = Time.time;
 			
 			ShowTextBlock(message);

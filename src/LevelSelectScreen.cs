@@ -66,8 +66,8 @@ public class LevelSelectScreen : MonoBehaviour {
 				else
 				{
 					// For the mouse, the change is measured against the position stored last
-					// frame.
-					yVal = lastPosition.y - Input.mousePosition.y;
+					// frame, in the same sense as the touch's deltaPosition.
+					yVal = Input.mousePosition.y - lastPosition.y;
 					lastPosition = Input.mousePosition;
 				}
 				

@@ -67,11 +67,10 @@ public class tutorialScript : MonoBehaviour {
 			}
 		}
 
-		// timeLastStep starts at 0, so this gate is open from the start; height alone can trigger
-		// step four before step three.
+		// Needs intro3, so flying up before the tilt does not skip step three.
 		if (Time.time - timeLastStep > 1f) {
 			// fly over the 7 up
-			if (ship.position.y > 7 && !intro4) {
+			if (ship.position.y > 7 && intro3 && !intro4) {
 				intro4 = true;
 				globals.ShowTextBlock ("Excellent. Note that your lander accelerates upward in the direction it's pointed.");
 				timeLastStep = Time.time; // advance the next step

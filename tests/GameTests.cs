@@ -149,12 +149,12 @@ public class GameTests : IDisposable
 		Assert.Equal(new[] { true, true, false, false }, nodes.Select(n => ((Behaviour)n.GetComponent("Halo")).enabled));
 		Assert.Single(FindAll<ParticleSystem>(), p => p.name == "missionBridge(Clone)");
 
-		// A drag down the screen scrolls the map up, as far as the last mission.
-		Do("mouse 320 200", "wait 0.1", "mouse 320 0", "wait 0.1", "mouseup");
+		// A drag up the screen scrolls the map up, as far as the last mission.
+		Do("mouse 320 200", "wait 0.1", "mouse 320 400", "wait 0.1", "mouseup");
 		Assert.Equal(24, Find<CameraPulse>().root.z);
 		Do("touch 180 240");
 		Assert.NotNull(Find<LevelSelectScreen>());
-		Do("mouse 320 0", "wait 0.1", "mouse 320 400", "wait 0.1", "mouseup");
+		Do("mouse 320 400", "wait 0.1", "mouse 320 0", "wait 0.1", "mouseup");
 		Assert.Equal(8, Find<CameraPulse>().root.z);
 		Do("touch 460 400");
 		Assert.Equal(2, Saved().Level);
@@ -241,10 +241,12 @@ public class GameTests : IDisposable
 	{
 		GlobalsScripts globals = Play(1);
 		SpawnAheadOfShip(globals);
-		Do("click StartShooting", "wait 1", "click StopShooting");
+		Do("click StartShooting");
+		BadguyScript enemy = Find<BadguyScript>();
+		Do("wait 1", "click StopShooting");
 		Assert.Equal(60 + 10 - 4, globals.playerControl.ammo);
 		Assert.Equal(1, globals.currentKills);
-		Assert.True(FindAll<BadguyScript>().First().isDead);
+		Assert.True(enemy.isDead);
 		Assert.Contains(FindAll<explosionScript>(), e => e.name == "explosion(Clone)");
 		globals.playerControl.ammo = 0;
 		Do("click StartShooting", "wait 2");
@@ -319,7 +321,7 @@ public class GameTests : IDisposable
 		Do("wait 4.5");
 		Assert.NotNull(Find<planetspin>());
 		PlayerData saved = Saved();
-		Assert.Equal(new[] { 500, 500, 2, 2 }, new[] { saved.Money, saved.Score, saved.Level, saved.Progress });
+		Assert.Equal(new[] { 1000, 1000, 2, 2 }, new[] { saved.Money, saved.Score, saved.Level, saved.Progress });
 	}
 
 	[Fact]
@@ -339,6 +341,8 @@ public class GameTests : IDisposable
 		globals.time = 0.5f;
 		Do("wait 1");
 		Assert.Contains("Objective not Completed in Time", globals.txtObjective.text);
+		// The goal reached after the loss is shown does not win.
+		globals.currentKills = globals.objectiveKills;
 		Do("wait 5");
 		Assert.NotNull(Find<planetspin>());
 		Assert.Equal(2, Saved().Level);
@@ -352,13 +356,13 @@ public class GameTests : IDisposable
 		globals.ScoreAKill(BadGuyTypes.SCOUT);
 		globals.ScoreAKill(BadGuyTypes.BOMBER);
 		Assert.Equal(2, globals.currentKills);
-		Assert.Equal(200, globals.score);
+		Assert.Equal(400, globals.score);
 		globals = Play(3);
 		Engine.Step();
 		globals.ScoreAKill(BadGuyTypes.FIGHTER);
 		globals.ScoreAKill(BadGuyTypes.BOMBER);
 		Assert.Equal(1, globals.currentKills);
-		Assert.Equal(300, globals.score);
+		Assert.Equal(500, globals.score);
 	}
 
 	[Fact]

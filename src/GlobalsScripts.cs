@@ -131,21 +131,21 @@ public class GlobalsScripts : MonoBehaviour
 		// entries. A delay of zero or less turns that type off.
 		if(baddieTypesSpawnDelay != null && baddieTypesSpawnDelay.Length > 0 && sendBadGuys)
 		{
-			if(Time.time - baddieTypesLastSpawn[0] > baddieTypesSpawnDelay[0] && baddieTypesSpawnDelay[0] > 0)
+			if(Time.time - baddieTypesLastSpawn[BadGuyTypes.SCOUT] > baddieTypesSpawnDelay[BadGuyTypes.SCOUT] && baddieTypesSpawnDelay[BadGuyTypes.SCOUT] > 0)
 			{
-				baddieTypesLastSpawn[0] = Time.time;
+				baddieTypesLastSpawn[BadGuyTypes.SCOUT] = Time.time;
 				SpawnBadGuy(badGuyList.scout);
 			}
 			
-			if(Time.time - baddieTypesLastSpawn[1] > baddieTypesSpawnDelay[1] && baddieTypesSpawnDelay[1] > 0)
+			if(Time.time - baddieTypesLastSpawn[BadGuyTypes.FIGHTER] > baddieTypesSpawnDelay[BadGuyTypes.FIGHTER] && baddieTypesSpawnDelay[BadGuyTypes.FIGHTER] > 0)
 			{
-				baddieTypesLastSpawn[1] = Time.time;
+				baddieTypesLastSpawn[BadGuyTypes.FIGHTER] = Time.time;
 				SpawnBadGuy(badGuyList.fighter);
 			}
 			
-			if(Time.time - baddieTypesLastSpawn[2] > baddieTypesSpawnDelay[2] && baddieTypesSpawnDelay[2] > 0)
+			if(Time.time - baddieTypesLastSpawn[BadGuyTypes.BOMBER] > baddieTypesSpawnDelay[BadGuyTypes.BOMBER] && baddieTypesSpawnDelay[BadGuyTypes.BOMBER] > 0)
 			{
-				baddieTypesLastSpawn[2] = Time.time;
+				baddieTypesLastSpawn[BadGuyTypes.BOMBER] = Time.time;
 				SpawnBadGuy(badGuyList.bomber);
 			}
 		
@@ -209,7 +209,7 @@ public class GlobalsScripts : MonoBehaviour
 			break;
 			
 			case MissionTypes.KillBombers:
-			if(badGuyType.Equals(2))
+			if(badGuyType.Equals(BadGuyTypes.BOMBER))
 			{
 				currentKills++;
 			}

@@ -5,7 +5,6 @@ public class MainMenuButtonBlock : MonoBehaviour, IClickable
 
 	public void Click()
 	{
-		// This must match GameConstants.MAINMENU.
-		Application.LoadLevel("Menu");
+		Application.LoadLevel(GameConstants.MAINMENU);
 	}
 }

@@ -18,7 +18,7 @@ public class optionsMenuScript : MonoBehaviour {
 	public void SaveSettings(){
 				// Settings are saved before the Menu scene loads.
 				globals.SaveGame ();
-				Application.LoadLevel ("Menu");
+				Application.LoadLevel (GameConstants.MAINMENU);
 		}
 
 	public void DifficultyChanged(){

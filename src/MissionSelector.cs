@@ -14,7 +14,7 @@ public class MissionSelector : MonoBehaviour, IClickable {
 		// enabled flag is set through reflection.
 		if(globals.playerData.Progress < mission.Number)
 		{
-			halo = (Component) this.GetComponent("Halo");
+			halo = this.GetComponent("Halo");
 			halo.GetType().GetProperty("enabled").SetValue(halo, false, null);
 		}
 	}

@@ -16,8 +16,7 @@ public class MissionsHandler : MonoBehaviour
 	{
 		get
 		{
-			var count = missions.missionsList.Count;
-			return count;
+			return missions.missionsList.Count;
 		}
 	}
 	

@@ -348,19 +348,16 @@ public class PlyrControl : MonoBehaviour {
 		}
 
 		// Push the ship!
-		float horz = horzSpeed;
-		float vert = vertSpeed;
-		Vector3 Pos = new Vector3 (horz, vert, 0);
 		// Velocity is replaced every step, so the ship's motion comes only from vertSpeed and
 		// horzSpeed.
-		rigidbody.velocity = Pos;
+		rigidbody.velocity = new Vector3 (horzSpeed, vertSpeed, 0);
 
 		// set labels and protect bounds
 		fuelLabel.text = Mathf.RoundToInt (fuel).ToString ();
 		ammoLabel.text = ammo.ToString();
 		healthBar.value = health / maxHealth;
 		// Shown as minutes:seconds, e.g. 75.4 s shows 01:15.
-		System.TimeSpan t = System.TimeSpan.FromSeconds(double.Parse(globals.time.ToString()));
+		System.TimeSpan t = System.TimeSpan.FromSeconds(globals.time);
 		timeLabel.text = string.Format("{0:00}:{1:00}", 
 		                               t.Minutes, 
 		                               t.Seconds);

@@ -319,12 +319,12 @@ public class PlyrControl : MonoBehaviour {
 		float simulatedRotationZed = zRot + simRotationOffset;
 
 		// Degrees to radians; the thrust vector follows the ship's heading plus the offset.
-		float simulatedForceZ = simulatedForce * Mathf.Cos (simulatedRotationZed * (2 * Mathf.PI) / 360.0f);	//convert zRot to radian, cos for x
+		float simulatedForceX = simulatedForce * Mathf.Cos (simulatedRotationZed * (2 * Mathf.PI) / 360.0f);	//convert zRot to radian, cos for x
 		
 		float simulatedForceY = simulatedForce * Mathf.Sin (simulatedRotationZed * (2 * Mathf.PI) / 360.0f);	//sin for y
 
 		vertSpeed = vertSpeed + simulatedForceY;
-		horzSpeed = horzSpeed + simulatedForceZ;
+		horzSpeed = horzSpeed + simulatedForceX;
 
 		// limit max speeds
 		float maxSpeed = 20;
